@@ -1,0 +1,198 @@
+using LINQ.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.UI;
+
+namespace LINQ.Controllers
+{
+    public class AdminController : Controller
+    {
+        private IHOME repo;  
+        private IUSER uuu;    
+        private Database1Entities2 db = new Database1Entities2();
+        public AdminController(IHOME h, IUSER u)
+        {
+            repo = h;
+            uuu = u;
+
+        }
+        public ViewResult adminpage()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        public ViewResult statusA()
+        {
+
+            var v = from x in db.ROOMAs
+                    select x;
+            List<ROOMA> ld = v.ToList<ROOMA>();
+
+
+            return View(ld);
+
+
+        }
+        [HttpPost]
+        public ViewResult statusB()
+        {
+
+            var v = from x in db.ROOMBs
+                    select x;
+            List<ROOMB> ld = v.ToList<ROOMB>();
+
+
+            return View(ld);
+
+
+        }
+        [HttpPost]
+        public ViewResult delete()
+        {
+
+            return View();
+        }
+        [HttpPost]
+        public ViewResult types()
+        {
+
+            return View();
+        }
+        public ViewResult masla()
+        {
+            return View();
+        }
+        [HttpPost]
+        public ViewResult bookingA()
+        {
+
+            return View();
+        }
+
+        [HttpPost]
+        public ViewResult bookingB()
+        {
+
+            return View();
+        }
+
+
+        [HttpPost]
+        public ActionResult bookingAcheck(ROOMA r)
+        {
+
+            Int32 givenRoom = r.NO;
+            if ((r.NO <= 7) && (r.INDATE <= 31) && (r.OUTDATE <= 31) && (r.INMONTH <= 12) && (r.OUTMONTH <= 12))
+            {
+
+                bool roomexist = db.ROOMAs.Any(y => y.NO == givenRoom);
+
+
+                if (roomexist == true)
+                {
+                    var givenRooms = db.ROOMAs.First(y => y.NO == givenRoom);
+                    if (((((r.OUTDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE)) || ((r.INDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE))) || ((r.INDATE >= givenRooms.INDATE) && (r.INDATE <= givenRooms.OUTDATE))))
+                    {
+                        return RedirectToAction("masla");
+                    }
+                    else
+                    {
+                        repo.saveRoomA(r);
+                    }
+
+
+
+
+                }
+                else
+                {
+
+                    repo.saveRoomA(r);
+                }
+
+                return RedirectToAction("adminpage");
+            }
+
+
+
+
+            return RedirectToAction("masla");
+        }
+
+
+        [HttpPost]
+        public ActionResult bookingBcheck(ROOMB r)
+        {
+
+            Int32 givenRoom = r.NO;
+            if ((r.NO <= 7) && (r.INDATE <= 31) && (r.OUTDATE <= 31) && (r.INMONTH <= 12) && (r.OUTMONTH <= 12))
+            {
+
+                bool roomexist = db.ROOMBs.Any(y => y.NO == givenRoom);
+
+                if (roomexist == true)
+                {
+                    var givenRooms = db.ROOMBs.First(y => y.NO == givenRoom);
+                    if (((((r.OUTDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE)) || ((r.INDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE))) || ((r.INDATE >= givenRooms.INDATE) && (r.INDATE <= givenRooms.OUTDATE))))
+                    {
+                        return RedirectToAction("masla");
+                    }
+                    else
+                    {
+                        repo.saveRoomB(r);
+                    }
+
+
+                }
+                else
+                {
+
+                    repo.saveRoomB(r);
+                }
+
+                return RedirectToAction("adminpage");
+            }
+
+
+
+            return RedirectToAction("masla");
+        }
+
+
+        [HttpPost]
+        public ActionResult deletecheck()
+        {
+
+            String rnodel = Request["rr"];
+            Int32 givenRoom = int.Parse(rnodel);
+            String roomId = Request["tt"];
+            bool roomAexist = db.ROOMAs.Any(y => y.NO == givenRoom);
+            bool roomBexist = db.ROOMBs.Any(y => y.NO == givenRoom);
+
+            if ((roomAexist == true) && (roomId.Equals("a")))
+            {
+                var rm = db.ROOMAs.First(y => y.NO == givenRoom);
+                db.ROOMAs.Remove(rm);
+                db.SaveChanges();
+                return RedirectToAction("adminpage");
+            }
+            else if ((roomBexist == true) && (roomId.Equals("b")))
+            {
+                var rm = db.ROOMBs.First(y => y.NO == givenRoom);
+                db.ROOMBs.Remove(rm);
+                db.SaveChanges();
+                return RedirectToAction("adminpage");
+            }
+            else
+            {
+                return RedirectToAction("masla");
+            }
+
+        }
+
+    }
+}

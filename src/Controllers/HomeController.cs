@@ -1,0 +1,211 @@
+using LINQ.Models;
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+
+namespace LINQ.Controllers
+{
+    public class HomeController : Controller
+    {
+        private IHOME repo;
+        private IUSER uuu;
+        private Database1Entities2 db = new  Database1Entities2();
+        public HomeController(IHOME h, IUSER u)
+        {
+           repo = h;
+           uuu = u;
+
+        }
+
+        public ActionResult Index()
+        {
+            return View();
+        }
+
+        public ViewResult login()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult logincheck(ACCOUNT a)
+        {
+            var naam = a.NAME;
+            var pass = a.PASSWORD;
+
+            bool val1 = db.ACCOUNTs.Any(y => y.NAME == naam);
+
+            if (val1 == true)
+            {
+                bool val2 = db.ACCOUNTs.Any(y => y.NAME == naam && y.PASSWORD == pass);
+                if (val2 == true)
+                {
+                    var user = db.ACCOUNTs.Find(naam);
+                    if (user.NAME.Equals("admin"))
+                    {
+                        return RedirectToAction("adminpage", "Admin");
+                    }
+                    else if (user.NAME.Equals(naam))
+                    {
+
+                        return RedirectToAction("types");
+                    }
+                }
+
+
+            }
+            return RedirectToAction("masla");
+
+
+        }
+
+        [HttpPost]
+        public ViewResult signup()
+        {
+            return View();
+        }
+
+        public ActionResult Signupcheck(ACCOUNT a)
+        {
+
+
+
+            uuu.saveUser(a);
+
+            return RedirectToAction("login");
+        }
+
+
+        public JsonResult usercheck(string uname)
+        {
+            bool status;
+
+
+            bool valu = db.ACCOUNTs.Any(y => y.NAME == uname);
+
+            if (valu == true)
+            {
+                status = true;
+            }
+            else
+            {
+                status = false;
+            }
+
+            return Json(status, JsonRequestBehavior.AllowGet);
+        }
+
+        public ViewResult types()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        public ViewResult bookingA()
+        {
+
+            return View();
+        }
+
+
+        [HttpPost]
+        public ActionResult bookingAcheck(ROOMA r)
+        {
+
+            Int32 givenRoom = r.NO;
+            if ((r.NO <= 7) && (r.INDATE <= 31) && (r.OUTDATE <= 31) && (r.INMONTH <= 12) && (r.OUTMONTH <= 12))
+            {
+
+                bool roomexist = db.ROOMAs.Any(y => y.NO == givenRoom);
+
+
+                if (roomexist == true)
+                {
+                    var givenRooms = db.ROOMAs.First(y => y.NO == givenRoom);
+                    if (((((r.OUTDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE)) || ((r.INDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE))) || ((r.INDATE >= givenRooms.INDATE) && (r.INDATE <= givenRooms.OUTDATE))))
+                    {
+                        return RedirectToAction("masla");
+                    }
+                    else
+                    {
+                        repo.saveRoomA(r);
+                    }
+
+
+
+
+                }
+                else
+                {
+
+                    repo.saveRoomA(r);
+                }
+
+                return RedirectToAction("index");
+            }
+
+
+
+
+            return RedirectToAction("masla");
+        }
+
+
+        [HttpPost]
+        public ActionResult bookingBcheck(ROOMB r)
+        {
+
+            Int32 givenRoom = r.NO;
+            if ((r.NO <= 7) && (r.INDATE <= 31) && (r.OUTDATE <= 31) && (r.INMONTH <= 12) && (r.OUTMONTH <= 12))
+            {
+
+                bool roomexist = db.ROOMBs.Any(y => y.NO == givenRoom);
+
+                if (roomexist == true)
+                {
+                    var givenRooms = db.ROOMBs.First(y => y.NO == givenRoom);
+                    if (((((r.OUTDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE)) || ((r.INDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE))) || ((r.INDATE >= givenRooms.INDATE) && (r.INDATE <= givenRooms.OUTDATE))))
+                    {
+                        return RedirectToAction("masla");
+                    }
+                    else
+                    {
+                        repo.saveRoomB(r);
+                    }
+
+
+                }
+                else
+                {
+
+                    repo.saveRoomB(r);
+                }
+
+                return RedirectToAction("index");
+            }
+
+
+
+            return RedirectToAction("masla");
+        }
+
+
+        [HttpPost]
+        public ViewResult bookingB()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        public ViewResult aboutus()
+        {
+            return View();
+        }
+        public ViewResult masla()
+        {
+            return View();
+        }
+    }
+}
