@@ -9,7 +9,7 @@ dotnet build tests -nologo -v q
 log=$(mktemp)
 ./run.sh > "$log" 2>&1 &
 app=$!
-trap 'kill $app 2>/dev/null; wait $app 2>/dev/null; rm -f "$log"' EXIT
+trap 'kill $app 2>/dev/null; wait $app 2>/dev/null || true; rm -f "$log"' EXIT
 for i in $(seq 120); do
     curl -s -o /dev/null "http://127.0.0.1:$PORT/" && break
     kill -0 $app 2>/dev/null || { cat "$log"; exit 1; }
