@@ -1,12 +1,30 @@
 #!/usr/bin/env bash
 # Builds the web application and serves it at http://127.0.0.1:$PORT/ (8080 unless PORT is set)
-# through fastcgi-mono-server4 behind nginx, in the foreground until Ctrl-C.
+# through fastcgi-mono-server4 behind nginx, in the foreground until Ctrl-C. Starts PostgreSQL
+# when it is not running and makes the role, the database (hotel unless DATABASE is set; dropped
+# first when RESET_DATABASE=1) and the tables when they are missing.
 set -euo pipefail
 cd "$(dirname "$0")"
 PORT=${PORT:-8080}
+DATABASE=${DATABASE:-hotel}
 dotnet build src/LINQ.csproj -nologo -v q
 
+pg_ctlcluster 15 main status > /dev/null || pg_ctlcluster 15 main start
+admin() { runuser -u postgres -- psql -qtA -v ON_ERROR_STOP=1 "$@"; }
+[ -n "$(admin -c "SELECT 1 FROM pg_roles WHERE rolname = 'hotel'")" ] || admin -c "CREATE ROLE hotel LOGIN PASSWORD 'hotel'"
+[ "${RESET_DATABASE:-}" != 1 ] || admin -c "DROP DATABASE IF EXISTS \"$DATABASE\""
+[ -n "$(admin -c "SELECT 1 FROM pg_database WHERE datname = '$DATABASE'")" ] || admin -c "CREATE DATABASE \"$DATABASE\" OWNER hotel"
+PGPASSWORD=hotel psql -h localhost -U hotel -d "$DATABASE" -q -f src/App_Data/schema.sql
+
 work=$(mktemp -d)
+root=$PWD/src
+if [ "$DATABASE" != hotel ]; then
+    # The same application, on a Web.config that names the other database.
+    root=$work/app
+    mkdir "$root"
+    ln -s "$PWD/src/bin" "$PWD/src/Views" "$PWD/src/Global.asax" "$root/"
+    sed "s/Database=hotel;/Database=$DATABASE;/" src/Web.config > "$root/Web.config"
+fi
 fastcgi_port=$((PORT + 1000))
 cat > "$work/nginx.conf" <<CONF
 daemon off;
@@ -22,7 +40,7 @@ http {
     scgi_temp_path $work;
     server {
         listen 127.0.0.1:$PORT;
-        root $PWD/src;
+        root $root;
         location / {
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";
@@ -32,7 +50,7 @@ http {
     }
 }
 CONF
-fastcgi-mono-server4 /applications=/:"$PWD/src/" /socket=tcp:127.0.0.1:$fastcgi_port &
+fastcgi-mono-server4 /applications=/:"$root/" /socket=tcp:127.0.0.1:$fastcgi_port &
 nginx -p "$work" -c "$work/nginx.conf" &
 trap 'kill $(jobs -p) 2>/dev/null; rm -rf "$work"' EXIT
 trap 'exit 130' INT TERM

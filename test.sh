@@ -7,7 +7,7 @@ export PORT=${PORT:-8090}
 dotnet build tests -nologo -v q
 
 log=$(mktemp)
-./run.sh > "$log" 2>&1 &
+DATABASE=hotel_test RESET_DATABASE=1 ./run.sh > "$log" 2>&1 &
 app=$!
 trap 'kill $app 2>/dev/null; wait $app 2>/dev/null || true; rm -f "$log"' EXIT
 for i in $(seq 120); do

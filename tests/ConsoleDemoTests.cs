@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Xml.Linq;
-using Xunit;
 
 public class ConsoleDemoTests
 {
