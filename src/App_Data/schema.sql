@@ -17,4 +17,15 @@ CREATE TABLE IF NOT EXISTS "ROOMA" (
     "OUTMONTH" integer
 );
 
-CREATE TABLE IF NOT EXISTS "ROOMB" (LIKE "ROOMA" INCLUDING ALL);
+CREATE TABLE IF NOT EXISTS "ROOMB" (
+    "id" serial PRIMARY KEY,
+    "CNIC" integer,
+    "CARD" integer,
+    "MOBILE" integer,
+    "INDATE" integer,
+    "OUTDATE" integer,
+    "FNAME" text,
+    "NO" integer NOT NULL,
+    "INMONTH" integer,
+    "OUTMONTH" integer
+);
