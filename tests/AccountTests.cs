@@ -22,7 +22,7 @@ public class AccountTests
     [Fact]
     public async Task LogInSendsTheAdminToTheAdminPageAUserToTypesAndAnyOtherToMasla()
     {
-        await client.Post("/Home/Signupcheck", ("NAME", "admin"), ("PASSWORD", "secret")).RedirectPath();
+        await client.Post("/Home/Signupcheck", ("NAME", "admin"), ("PASSWORD", "secret"));
         await client.Post("/Home/Signupcheck", ("NAME", "ewa"), ("PASSWORD", "pw")).RedirectPath();
 
         Assert.Contains("action=\"/Home/logincheck\"", await client.GetStringAsync("/Home/login"));

@@ -9,6 +9,15 @@ public static class App
     public static Task<HttpResponseMessage> Post(this HttpClient client, string path, params (string Name, object Value)[] fields) =>
         client.PostAsync(path, new FormUrlEncodedContent(fields.Select(f => new KeyValuePair<string, string>(f.Name, f.Value.ToString()!))));
 
+    /// <summary>A client logged in as the admin; the account is signed up unless another test did it first.</summary>
+    public static async Task<HttpClient> Admin()
+    {
+        var client = Client();
+        await client.Post("/Home/Signupcheck", ("NAME", "admin"), ("PASSWORD", "secret"));
+        Assert.Equal("/Admin/adminpage", await client.Post("/Home/logincheck", ("NAME", "admin"), ("PASSWORD", "secret")).RedirectPath());
+        return client;
+    }
+
     /// <summary>The path that a redirecting response sends the browser to.</summary>
     public static async Task<string> RedirectPath(this Task<HttpResponseMessage> request)
     {

@@ -8,6 +8,7 @@ using System.Web.UI;
 
 namespace LINQ.Controllers
 {
+    [Authorize(Users = "admin")]
     public class AdminController : Controller
     {
         private IHOME repo;  
@@ -94,8 +95,8 @@ namespace LINQ.Controllers
 
                 if (roomexist == true)
                 {
-                    var givenRooms = db.ROOMAs.First(y => y.NO == givenRoom);
-                    if (((((r.OUTDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE)) || ((r.INDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE))) || ((r.INDATE >= givenRooms.INDATE) && (r.INDATE <= givenRooms.OUTDATE))))
+                    var givenRooms = db.ROOMAs.Where(y => y.NO == givenRoom).ToList();
+                    if (givenRooms.Any(g => (r.INMONTH * 100 + r.INDATE <= g.OUTMONTH * 100 + g.OUTDATE) && (r.OUTMONTH * 100 + r.OUTDATE >= g.INMONTH * 100 + g.INDATE)))
                     {
                         return RedirectToAction("masla");
                     }
@@ -136,8 +137,8 @@ namespace LINQ.Controllers
 
                 if (roomexist == true)
                 {
-                    var givenRooms = db.ROOMBs.First(y => y.NO == givenRoom);
-                    if (((((r.OUTDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE)) || ((r.INDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE))) || ((r.INDATE >= givenRooms.INDATE) && (r.INDATE <= givenRooms.OUTDATE))))
+                    var givenRooms = db.ROOMBs.Where(y => y.NO == givenRoom).ToList();
+                    if (givenRooms.Any(g => (r.INMONTH * 100 + r.INDATE <= g.OUTMONTH * 100 + g.OUTDATE) && (r.OUTMONTH * 100 + r.OUTDATE >= g.INMONTH * 100 + g.INDATE)))
                     {
                         return RedirectToAction("masla");
                     }

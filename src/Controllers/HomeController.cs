@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
+using System.Web.Security;
 
 
 namespace LINQ.Controllers
@@ -43,6 +44,7 @@ namespace LINQ.Controllers
                 if (val2 == true)
                 {
                     var user = db.ACCOUNTs.Find(naam);
+                    FormsAuthentication.SetAuthCookie(user.NAME, false);
                     if (user.NAME.Equals("admin"))
                     {
                         return RedirectToAction("adminpage", "Admin");
@@ -123,8 +125,8 @@ namespace LINQ.Controllers
 
                 if (roomexist == true)
                 {
-                    var givenRooms = db.ROOMAs.First(y => y.NO == givenRoom);
-                    if (((((r.OUTDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE)) || ((r.INDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE))) || ((r.INDATE >= givenRooms.INDATE) && (r.INDATE <= givenRooms.OUTDATE))))
+                    var givenRooms = db.ROOMAs.Where(y => y.NO == givenRoom).ToList();
+                    if (givenRooms.Any(g => (r.INMONTH * 100 + r.INDATE <= g.OUTMONTH * 100 + g.OUTDATE) && (r.OUTMONTH * 100 + r.OUTDATE >= g.INMONTH * 100 + g.INDATE)))
                     {
                         return RedirectToAction("masla");
                     }
@@ -165,8 +167,8 @@ namespace LINQ.Controllers
 
                 if (roomexist == true)
                 {
-                    var givenRooms = db.ROOMBs.First(y => y.NO == givenRoom);
-                    if (((((r.OUTDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE)) || ((r.INDATE >= givenRooms.INDATE) && (r.OUTDATE <= givenRooms.OUTDATE))) || ((r.INDATE >= givenRooms.INDATE) && (r.INDATE <= givenRooms.OUTDATE))))
+                    var givenRooms = db.ROOMBs.Where(y => y.NO == givenRoom).ToList();
+                    if (givenRooms.Any(g => (r.INMONTH * 100 + r.INDATE <= g.OUTMONTH * 100 + g.OUTDATE) && (r.OUTMONTH * 100 + r.OUTDATE >= g.INMONTH * 100 + g.INDATE)))
                     {
                         return RedirectToAction("masla");
                     }
