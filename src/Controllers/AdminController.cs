@@ -169,19 +169,19 @@ namespace LINQ.Controllers
         {
 
             String rnodel = Request["rr"];
-            Int32 givenRoom = int.Parse(rnodel);
+            int.TryParse(rnodel, out Int32 givenRoom);
             String roomId = Request["tt"];
             bool roomAexist = db.ROOMAs.Any(y => y.NO == givenRoom);
             bool roomBexist = db.ROOMBs.Any(y => y.NO == givenRoom);
 
-            if ((roomAexist == true) && (roomId.Equals("a")))
+            if ((roomAexist == true) && ("a".Equals(roomId)))
             {
                 var rm = db.ROOMAs.First(y => y.NO == givenRoom);
                 db.ROOMAs.Remove(rm);
                 db.SaveChanges();
                 return RedirectToAction("adminpage");
             }
-            else if ((roomBexist == true) && (roomId.Equals("b")))
+            else if ((roomBexist == true) && ("b".Equals(roomId)))
             {
                 var rm = db.ROOMBs.First(y => y.NO == givenRoom);
                 db.ROOMBs.Remove(rm);
@@ -193,6 +193,12 @@ namespace LINQ.Controllers
                 return RedirectToAction("masla");
             }
 
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) db.Dispose();
+            base.Dispose(disposing);
         }
 
     }

@@ -209,5 +209,11 @@ namespace LINQ.Controllers
         {
             return View();
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) db.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }
