@@ -12,12 +12,12 @@ namespace LINQ.Controllers
     public class AdminController : Controller
     {
         private IHOME repo;  
-        private IUSER uuu;    
+        private IUSER userRepo;    
         private Database1Entities2 db = new Database1Entities2();
         public AdminController(IHOME h, IUSER u)
         {
             repo = h;
-            uuu = u;
+            userRepo = u;
 
         }
         public ViewResult adminpage()
@@ -170,18 +170,18 @@ namespace LINQ.Controllers
 
             String rnodel = Request["rr"];
             int.TryParse(rnodel, out Int32 givenRoom);
-            String roomId = Request["tt"];
+            String roomType = Request["tt"];
             bool roomAexist = db.ROOMAs.Any(y => y.NO == givenRoom);
             bool roomBexist = db.ROOMBs.Any(y => y.NO == givenRoom);
 
-            if ((roomAexist == true) && ("a".Equals(roomId)))
+            if ((roomAexist == true) && ("a".Equals(roomType)))
             {
                 var rm = db.ROOMAs.First(y => y.NO == givenRoom);
                 db.ROOMAs.Remove(rm);
                 db.SaveChanges();
                 return RedirectToAction("adminpage");
             }
-            else if ((roomBexist == true) && ("b".Equals(roomId)))
+            else if ((roomBexist == true) && ("b".Equals(roomType)))
             {
                 var rm = db.ROOMBs.First(y => y.NO == givenRoom);
                 db.ROOMBs.Remove(rm);

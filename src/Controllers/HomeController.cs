@@ -11,12 +11,12 @@ namespace LINQ.Controllers
     public class HomeController : Controller
     {
         private IHOME repo;
-        private IUSER uuu;
+        private IUSER userRepo;
         private Database1Entities2 db = new  Database1Entities2();
         public HomeController(IHOME h, IUSER u)
         {
            repo = h;
-           uuu = u;
+           userRepo = u;
 
         }
 
@@ -36,12 +36,12 @@ namespace LINQ.Controllers
             var naam = a.NAME;
             var pass = a.PASSWORD;
 
-            bool val1 = db.ACCOUNTs.Any(y => y.NAME == naam);
+            bool nameExists = db.ACCOUNTs.Any(y => y.NAME == naam);
 
-            if (val1 == true)
+            if (nameExists == true)
             {
-                bool val2 = db.ACCOUNTs.Any(y => y.NAME == naam && y.PASSWORD == pass);
-                if (val2 == true)
+                bool passwordMatches = db.ACCOUNTs.Any(y => y.NAME == naam && y.PASSWORD == pass);
+                if (passwordMatches == true)
                 {
                     var user = db.ACCOUNTs.Find(naam);
                     FormsAuthentication.SetAuthCookie(user.NAME, false);
@@ -74,7 +74,7 @@ namespace LINQ.Controllers
 
 
 
-            uuu.saveUser(a);
+            userRepo.saveUser(a);
 
             return RedirectToAction("login");
         }
@@ -85,9 +85,9 @@ namespace LINQ.Controllers
             bool status;
 
 
-            bool valu = db.ACCOUNTs.Any(y => y.NAME == uname);
+            bool nameTaken = db.ACCOUNTs.Any(y => y.NAME == uname);
 
-            if (valu == true)
+            if (nameTaken == true)
             {
                 status = true;
             }
