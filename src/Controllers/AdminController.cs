@@ -29,12 +29,11 @@ namespace LINQ.Controllers
         public ViewResult statusA()
         {
 
-            var v = from x in db.ROOMAs
-                    select x;
-            List<ROOMA> ld = v.ToList<ROOMA>();
+            var bookings = from x in db.ROOMAs
+                           select x;
 
 
-            return View(ld);
+            return View(bookings.ToList());
 
 
         }
@@ -42,12 +41,11 @@ namespace LINQ.Controllers
         public ViewResult statusB()
         {
 
-            var v = from x in db.ROOMBs
-                    select x;
-            List<ROOMB> ld = v.ToList<ROOMB>();
+            var bookings = from x in db.ROOMBs
+                           select x;
 
 
-            return View(ld);
+            return View(bookings.ToList());
 
 
         }
