@@ -120,12 +120,12 @@ namespace LINQ.Controllers
             if ((r.NO <= 7) && (r.INDATE <= 31) && (r.OUTDATE <= 31) && (r.INMONTH <= 12) && (r.OUTMONTH <= 12))
             {
 
-                bool roomexist = db.ROOMAs.Any(y => y.NO == givenRoom);
+                var givenRooms = db.ROOMAs.Where(y => y.NO == givenRoom).ToList();
+                bool roomexist = givenRooms.Any();
 
 
                 if (roomexist == true)
                 {
-                    var givenRooms = db.ROOMAs.Where(y => y.NO == givenRoom).ToList();
                     if (givenRooms.Any(g => (r.INMONTH * 100 + r.INDATE <= g.OUTMONTH * 100 + g.OUTDATE) && (r.OUTMONTH * 100 + r.OUTDATE >= g.INMONTH * 100 + g.INDATE)))
                     {
                         return RedirectToAction("masla");
@@ -163,11 +163,11 @@ namespace LINQ.Controllers
             if ((r.NO <= 7) && (r.INDATE <= 31) && (r.OUTDATE <= 31) && (r.INMONTH <= 12) && (r.OUTMONTH <= 12))
             {
 
-                bool roomexist = db.ROOMBs.Any(y => y.NO == givenRoom);
+                var givenRooms = db.ROOMBs.Where(y => y.NO == givenRoom).ToList();
+                bool roomexist = givenRooms.Any();
 
                 if (roomexist == true)
                 {
-                    var givenRooms = db.ROOMBs.Where(y => y.NO == givenRoom).ToList();
                     if (givenRooms.Any(g => (r.INMONTH * 100 + r.INDATE <= g.OUTMONTH * 100 + g.OUTDATE) && (r.OUTMONTH * 100 + r.OUTDATE >= g.INMONTH * 100 + g.INDATE)))
                     {
                         return RedirectToAction("masla");
